@@ -1,0 +1,22 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Zalvotia.Ics.MaterialManagement.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore;
+using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.EntityFrameworkCore;
+
+namespace Zalvotia.Ics.MaterialManagement.Infos;
+
+public class MaterialManufacturerRepository : EfCoreRepository<IMaterialManagementDbContext, MaterialManufacturer, Guid>, IMaterialManufacturerRepository
+{
+    public MaterialManufacturerRepository(IDbContextProvider<IMaterialManagementDbContext> dbContextProvider)
+        : base(dbContextProvider)
+    {
+    }
+
+    public async override Task<IQueryable<MaterialManufacturer>> WithDetailsAsync()
+    {
+        return (await GetQueryableAsync()).IncludeDetails();
+    }
+}

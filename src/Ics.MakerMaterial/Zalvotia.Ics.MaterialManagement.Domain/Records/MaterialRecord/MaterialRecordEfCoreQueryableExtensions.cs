@@ -1,0 +1,22 @@
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+
+namespace Zalvotia.Ics.MaterialManagement.Records;
+
+public static class MaterialRecordEfCoreQueryableExtensions
+{
+    public static IQueryable<MaterialRecord> IncludeDetails(this IQueryable<MaterialRecord> queryable, bool include = true)
+    {
+        if (!include)
+        {
+              return queryable;
+        }
+
+        return queryable
+            .Include(x => x.Material)
+            .ThenInclude(x => x.Supplier)
+            .Include(x => x.Material)
+            .ThenInclude(x => x.Manufacturer)
+            ;
+    }
+}

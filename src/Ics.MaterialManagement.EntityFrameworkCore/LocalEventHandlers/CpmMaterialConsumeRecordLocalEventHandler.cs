@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Volo.Abp.DependencyInjection;
+using Volo.Abp.Domain.Entities.Events;     // EntityChangedEventData
+using Volo.Abp.Domain.Repositories;            // IReadOnlyRepository
+using Volo.Abp.EventBus;                   // ILocalEventHandler
+using Zalvotia.Ics.MaterialManagement.Materials;
+namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers;
+
+/// <summary>
+/// 物料消耗记录 的本地事件<see cref="CpmMaterialConsumeRecordLocalEventHandler"/>
+/// </summary>
+public class CpmMaterialConsumeRecordLocalEventHandler : ILocalEventHandler<EntityChangedEventData<CpmMaterialConsumeRecord>>, ITransientDependency
+{
+    private readonly ICpmMaterialRepository _materialRepository;
+    private readonly ICpmMaterialConsumeRecordRepository _consumeRecordRepository;
+
+    public CpmMaterialConsumeRecordLocalEventHandler(ICpmMaterialRepository materialRepository,
+        ICpmMaterialConsumeRecordRepository consumeRecordRepository)
+    {
+        _materialRepository = materialRepository;
+        _consumeRecordRepository = consumeRecordRepository;
+    }
+
+    public async Task HandleEventAsync(EntityChangedEventData<CpmMaterialConsumeRecord> eventData)
+    {
+        var entity = eventData.Entity;
+
+        var material = await _materialRepository.GetAsync(entity.MaterialId);
+        if (material != null)
+        {
+            material.OutCount = await _consumeRecordRepository.AsyncExecuter.SumAsync((await _consumeRecordRepository.GetQueryableAsync()).Where(@_ => @_.MaterialId == material.Id && @_.Id != entity.Id).Select(@_ => @_.Count)) + entity.Count;
+            material.Count = material.InCount - material.OutCount;
+        }
+    }
+}
