@@ -5,25 +5,26 @@ using Volo.Abp.DependencyInjection;
 using Volo.Abp.Domain.Entities.Events;     // EntityChangedEventData
 using Volo.Abp.Domain.Repositories;            // IReadOnlyRepository
 using Volo.Abp.EventBus;                   // ILocalEventHandler
-using Zalvotia.Ics.MaterialManagement.Materials;
+using Zalvotia.Ics.MaterialManagement.Infos;
+using Zalvotia.Ics.MaterialManagement.Records;
 namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers;
 
 /// <summary>
 /// 物料消耗记录 的本地事件<see cref="CpmMaterialConsumeRecordLocalEventHandler"/>
 /// </summary>
-public class CpmMaterialConsumeRecordLocalEventHandler : ILocalEventHandler<EntityChangedEventData<CpmMaterialConsumeRecord>>, ITransientDependency
+public class CpmMaterialConsumeRecordLocalEventHandler : ILocalEventHandler<EntityChangedEventData<MaterialConsumeRecord>>, ITransientDependency
 {
-    private readonly ICpmMaterialRepository _materialRepository;
-    private readonly ICpmMaterialConsumeRecordRepository _consumeRecordRepository;
+    private readonly IMaterialInfoRepository _materialRepository;
+    private readonly IMaterialConsumeRecordRepository _consumeRecordRepository;
 
-    public CpmMaterialConsumeRecordLocalEventHandler(ICpmMaterialRepository materialRepository,
-        ICpmMaterialConsumeRecordRepository consumeRecordRepository)
+    public CpmMaterialConsumeRecordLocalEventHandler(IMaterialInfoRepository materialRepository,
+        IMaterialConsumeRecordRepository consumeRecordRepository)
     {
         _materialRepository = materialRepository;
         _consumeRecordRepository = consumeRecordRepository;
     }
 
-    public async Task HandleEventAsync(EntityChangedEventData<CpmMaterialConsumeRecord> eventData)
+    public async Task HandleEventAsync(EntityChangedEventData<MaterialConsumeRecord> eventData)
     {
         var entity = eventData.Entity;
 

@@ -1,4 +1,5 @@
-using Zalvotia.Ics.MaterialManagement.Materials;
+using Zalvotia.Ics.MaterialManagement.Infos;
+using Zalvotia.Ics.MaterialManagement.Records;
 using System.Linq;
 using System.Threading.Tasks;
 using Volo.Abp.DependencyInjection;
@@ -11,11 +12,11 @@ namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers
     /// <summary>
     /// 物料事件监听
     /// </summary>
-    public class CpmMaterialRecordLocalEventHandler : ILocalEventHandler<EntityChangedEventData<CpmMaterialRecord>>, ITransientDependency
+    public class CpmMaterialRecordLocalEventHandler : ILocalEventHandler<EntityChangedEventData<MaterialRecord>>, ITransientDependency
     {
-        private readonly ICpmMaterialRepository _materialRepository;
-        private readonly ICpmMaterialRecordRepository _recordRepository;
-        public CpmMaterialRecordLocalEventHandler(ICpmMaterialRepository materialRepository, ICpmMaterialRecordRepository recordRepository)
+        private readonly IMaterialInfoRepository _materialRepository;
+        private readonly IMaterialRecordRepository _recordRepository;
+        public CpmMaterialRecordLocalEventHandler(IMaterialInfoRepository materialRepository, IMaterialRecordRepository recordRepository)
         {
             _materialRepository = materialRepository;
             _recordRepository = recordRepository;
@@ -24,7 +25,7 @@ namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers
         /// <summary>
         /// 收料（入库）
         /// </summary>
-        public async Task HandleEventAsync(EntityChangedEventData<CpmMaterialRecord> eventData)
+        public async Task HandleEventAsync(EntityChangedEventData<MaterialRecord> eventData)
         {
             var entity = eventData.Entity;
 

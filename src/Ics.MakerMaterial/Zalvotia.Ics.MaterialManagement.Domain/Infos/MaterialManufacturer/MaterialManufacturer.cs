@@ -1,0 +1,8 @@
+using System;
+using Volo.Abp.Domain.Entities;
+
+namespace Zalvotia.Ics.MaterialManagement.Infos;
+
+public class MaterialManufacturer : Entity<Guid>
+{
+}

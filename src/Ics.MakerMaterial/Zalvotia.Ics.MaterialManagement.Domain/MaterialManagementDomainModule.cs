@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Zalvotia.Ics.MaterialManagement;
+
+public class MaterialManagementDomainModule : AbpModule
+{
+}

@@ -1,0 +1,10 @@
+using System;
+using Volo.Abp.Domain.Entities;
+using Zalvotia.Ics.MaterialManagement.Infos;
+
+namespace Zalvotia.Ics.MaterialManagement.Records;
+
+public class MaterialCountAlarmRecord : Entity<Guid>
+{
+    public MaterialInfo Material { get; set; }
+}

@@ -1,0 +1,8 @@
+using System;
+using Volo.Abp.Domain.Repositories;
+
+namespace Zalvotia.Ics.MaterialManagement.Records;
+
+public interface IMaterialInventoryDetailRepository : IRepository<MaterialInventoryDetail, Guid>
+{
+}
