@@ -26,6 +26,8 @@ namespace Volo.Abp.Domain.Entities.Events
     {
         public TEntity Entity { get; } = entity;
     }
+
+    public class EntityDeletedEventData<TEntity>(TEntity entity) : EntityChangedEventData<TEntity>(entity);
 }
 
 namespace Volo.Abp.EventBus
@@ -63,5 +65,7 @@ namespace Volo.Abp.Domain.Repositories
         Task<TEntity> InsertAsync(TEntity entity, bool autoSave = false, CancellationToken cancellationToken = default);
 
         Task<TEntity> UpdateAsync(TEntity entity, bool autoSave = false, CancellationToken cancellationToken = default);
+
+        Task DeleteAsync(TEntity entity, bool autoSave = false, CancellationToken cancellationToken = default);
     }
 }

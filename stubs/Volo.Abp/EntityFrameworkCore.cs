@@ -54,24 +54,26 @@ namespace Volo.Abp.EntityFrameworkCore
         public IServiceProvider ServiceProvider { get; set; }
 
         /// <summary>
-        /// Saves, publishes an EntityChangedEventData for each entity added, changed or deleted to the scope's
-        /// ILocalEventHandlers, then saves what those handlers changed.
+        /// Saves, publishes an EntityChangedEventData for each entity added or changed, and an EntityDeletedEventData
+        /// for each one deleted, to the scope's ILocalEventHandlers of EntityChangedEventData, then saves what those
+        /// handlers changed.
         /// </summary>
         public override async Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
         {
             var changedEntities = ChangeTracker.Entries()
                 .Where(e => e.State is EntityState.Added or EntityState.Modified or EntityState.Deleted)
-                .Select(e => e.Entity)
+                .Select(e => (e.Entity, Deleted: e.State == EntityState.Deleted))
                 .ToList();
             var result = await base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
 
-            foreach (var entity in changedEntities)
+            foreach (var (entity, deleted) in changedEntities)
             {
                 var eventType = typeof(EntityChangedEventData<>).MakeGenericType(entity.GetType());
+                var eventData = Activator.CreateInstance(deleted ? typeof(EntityDeletedEventData<>).MakeGenericType(entity.GetType()) : eventType, entity);
                 var handlerType = typeof(ILocalEventHandler<>).MakeGenericType(eventType);
                 foreach (var handler in ServiceProvider.GetServices(handlerType))
                 {
-                    await (Task)handlerType.GetMethod("HandleEventAsync").Invoke(handler, [Activator.CreateInstance(eventType, entity)]);
+                    await (Task)handlerType.GetMethod("HandleEventAsync").Invoke(handler, [eventData]);
                 }
             }
 
@@ -174,6 +176,12 @@ namespace Volo.Abp.Domain.Repositories.EntityFrameworkCore
         {
             (await GetDbContextAsync()).Set<TEntity>().Update(entity);
             return await SaveIfAsync(autoSave, entity, cancellationToken);
+        }
+
+        public virtual async Task DeleteAsync(TEntity entity, bool autoSave = false, CancellationToken cancellationToken = default)
+        {
+            (await GetDbContextAsync()).Set<TEntity>().Remove(entity);
+            await SaveIfAsync(autoSave, entity, cancellationToken);
         }
 
         private async Task<TEntity> SaveIfAsync(bool autoSave, TEntity entity, CancellationToken cancellationToken)

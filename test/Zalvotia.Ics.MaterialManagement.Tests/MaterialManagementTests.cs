@@ -67,6 +67,11 @@ public class MaterialManagementTests
 
         material = await host.GetMaterialAsync(material.Id);
         Assert.Equal((9, 3, 6), (material.InCount, material.OutCount, material.Count));
+
+        await host.DeleteAsync<IMaterialRecordRepository, MaterialRecord>(first.Id);
+
+        material = await host.GetMaterialAsync(material.Id);
+        Assert.Equal((5, 3, 2), (material.InCount, material.OutCount, material.Count));
     }
 
     [Fact]
@@ -75,11 +80,16 @@ public class MaterialManagementTests
         using var host = new ModuleHost();
         var material = await host.CreateMaterialAsync();
         await host.InsertAsync<IMaterialRecordRepository, MaterialRecord>(material.Id, m => new MaterialRecord { Material = m, Count = 10 });
-        await host.InsertAsync<IMaterialConsumeRecordRepository, MaterialConsumeRecord>(material.Id, m => new MaterialConsumeRecord { Material = m, Count = 3 });
+        var first = await host.InsertAsync<IMaterialConsumeRecordRepository, MaterialConsumeRecord>(material.Id, m => new MaterialConsumeRecord { Material = m, Count = 3 });
         await host.InsertAsync<IMaterialConsumeRecordRepository, MaterialConsumeRecord>(material.Id, m => new MaterialConsumeRecord { Material = m, Count = 4 });
 
         material = await host.GetMaterialAsync(material.Id);
         Assert.Equal((10, 7, 3), (material.InCount, material.OutCount, material.Count));
+
+        await host.DeleteAsync<IMaterialConsumeRecordRepository, MaterialConsumeRecord>(first.Id);
+
+        material = await host.GetMaterialAsync(material.Id);
+        Assert.Equal((10, 4, 6), (material.InCount, material.OutCount, material.Count));
     }
 
     private static async Task<MaterialInfo> RoundTripAsync<TRepository, TRecord>(ModuleHost host, Guid materialId,

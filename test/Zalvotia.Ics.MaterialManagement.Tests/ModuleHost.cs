@@ -52,6 +52,21 @@ public sealed class ModuleHost : IDisposable
         return await scope.ServiceProvider.GetRequiredService<TRepository>().InsertAsync(factory(material), autoSave: true);
     }
 
+    /// <summary>
+    /// Deletes, in a new scope, the record with the id.
+    /// </summary>
+    public Task<TRecord> DeleteAsync<TRepository, TRecord>(Guid id)
+        where TRepository : IRepository<TRecord, Guid>
+        where TRecord : class, IEntity<Guid>
+    {
+        return InScopeAsync<TRepository, TRecord>(async repository =>
+        {
+            var record = await repository.GetAsync(id);
+            await repository.DeleteAsync(record, autoSave: true);
+            return record;
+        });
+    }
+
     public Task<MaterialInfo> CreateMaterialAsync()
     {
         return InScopeAsync<IMaterialInfoRepository, MaterialInfo>(repository => repository.InsertAsync(

@@ -35,7 +35,7 @@ namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers
             {
                 var count = (await _recordRepository.GetQueryableAsync()).Where(_ => _.MaterialId == material.Id && _.Id != entity.Id).Select(_ => _.Count);
 
-                material.InCount = await _recordRepository.AsyncExecuter.SumAsync(count) + entity.Count;
+                material.InCount = await _recordRepository.AsyncExecuter.SumAsync(count) + (eventData is EntityDeletedEventData<MaterialRecord> ? 0 : entity.Count);
                 material.Count = material.InCount - material.OutCount;
             }
         }
