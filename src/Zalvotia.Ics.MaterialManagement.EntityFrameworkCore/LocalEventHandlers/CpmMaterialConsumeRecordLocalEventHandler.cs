@@ -31,7 +31,7 @@ public class CpmMaterialConsumeRecordLocalEventHandler : ILocalEventHandler<Enti
         var material = await _materialRepository.GetAsync(entity.MaterialId);
         if (material != null)
         {
-            material.OutCount = await _consumeRecordRepository.AsyncExecuter.SumAsync((await _consumeRecordRepository.GetQueryableAsync()).Where(@_ => @_.MaterialId == material.Id && @_.Id != entity.Id).Select(@_ => @_.Count)) + (eventData is EntityDeletedEventData<MaterialConsumeRecord> ? 0 : entity.Count);
+            material.OutCount = await _consumeRecordRepository.AsyncExecuter.SumAsync((await _consumeRecordRepository.GetQueryableAsync()).Where(x => x.MaterialId == material.Id && x.Id != entity.Id).Select(x => x.Count)) + (eventData is EntityDeletedEventData<MaterialConsumeRecord> ? 0 : entity.Count);
             material.Count = material.InCount - material.OutCount;
         }
     }

@@ -33,9 +33,9 @@ namespace Zalvotia.Ics.MaterialManagement.LocalEventHandlers
 
             if (material != null)
             {
-                var count = (await _recordRepository.GetQueryableAsync()).Where(_ => _.MaterialId == material.Id && _.Id != entity.Id).Select(_ => _.Count);
+                var counts = (await _recordRepository.GetQueryableAsync()).Where(x => x.MaterialId == material.Id && x.Id != entity.Id).Select(x => x.Count);
 
-                material.InCount = await _recordRepository.AsyncExecuter.SumAsync(count) + (eventData is EntityDeletedEventData<MaterialRecord> ? 0 : entity.Count);
+                material.InCount = await _recordRepository.AsyncExecuter.SumAsync(counts) + (eventData is EntityDeletedEventData<MaterialRecord> ? 0 : entity.Count);
                 material.Count = material.InCount - material.OutCount;
             }
         }

@@ -45,7 +45,7 @@ public class CpmMaterialRepository : EfCoreRepository<IMaterialManagementDbConte
 
     public virtual async Task BeforeChangeAsync(CpmMaterial entity, CancellationToken cancellationToken = default)
     {
-        var query = (await GetQueryableAsync()).Where(@_ => @_.Id != entity.Id && @_.Code == entity.Code);
+        var query = (await GetQueryableAsync()).Where(x => x.Id != entity.Id && x.Code == entity.Code);
         var isExist = await AsyncExecuter.AnyAsync(query, cancellationToken);
         if (isExist)
         {
